@@ -182,7 +182,7 @@ public class Levels : MonoBehaviour
         // instead of loading it normally.
         if(gameManagerScr.gameMode == GameManager.GameMode.SOLVED_LEVELS)
         {
-            uiControllerScr.ResetLevel(shouldResetSolved:true, index:index);
+            uiControllerScr.ResetLevel(fullReset:true, level:index);
 
             transform.gameObject.SetActive(false);
 

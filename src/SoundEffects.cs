@@ -20,6 +20,19 @@ public class SoundEffects : MonoBehaviour {
         }
     }
 
+    void OnGUI() {
+        int beforeVal = selGridInt;
+        selGridInt = GUI.SelectionGrid(new Rect(160f, 235f, 140f, typingStrings.Length * buttonHeight), selGridInt, typingStrings, 1);
+        // Like MusicOptions, each choice is applied only when its selection changes.
+        if (selGridInt != beforeVal)
+            textFallGenScr.SetTypingClip(selGridInt);
+
+        int beforeVal2 = selGrid2Int;
+        selGrid2Int = GUI.SelectionGrid(new Rect(305f, 235f, 60f, selStrings2.Length * buttonHeight), selGrid2Int, selStrings2, 1);
+        if (selGrid2Int != beforeVal2)
+            textFallGenScr.SetTypingPitchRange(GetFloat(selStrings2[selGrid2Int], 0f));
+    }
+
     private float GetFloat(string stringValue, float defaultValue) {
         float val = defaultValue;
         float.TryParse(stringValue, out val);

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Sits on the New Game button: it can be pressed only when there is progress that a new game would
+/// clear.
+/// </summary>
+public class ShowNewGame : MonoBehaviour
+{
+    public GameManager gameManagerScr;
+    public Levels levelsScr;
+    public MenuTypist menuTypistScr;
+
+    public void UpdateNewGameInteractivity()
+    {
+        bool hasProgress = gameManagerScr.aGameHasStarted
+            || System.Array.IndexOf(levelsScr.levelsSolved, true) >= 0
+            || menuTypistScr.secrets.ContainsValue(true);
+        GetComponent<Button>().interactable = hasProgress;
+    }
+}
