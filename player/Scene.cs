@@ -189,7 +189,7 @@ public static class Scene
         {
             if (line.StartsWith("#") || line.Trim().Length == 0) continue;
             string[] f = line.Split('|');
-            var levelObj = Make(f[0], levelObjects.transform);
+            var levelObj = Make("Level" + (levelObjects.transform.childCount + 1), levelObjects.transform);
             var info = Add<LevelInfo>(levelObj);
             (info.title, info.desc, info.solutions, info.close, info.wintext) = (f[0], f[1], f[2], f[3], f[4]);
             Add<EdgeCollider2DViewer>(levelObj);
@@ -286,6 +286,6 @@ public static class Scene
         musicOptions.gameManagerScr = gameManager;
         soundEffects.textFallGenScr = textFallGen;
         soundEffects.selGridInt = 7; // TextFallGen starts on typing sound 7
-        showNewGame.gameManagerScr = gameManager; showNewGame.levelsScr = levels; showNewGame.menuTypistScr = menuTypist;
+        showNewGame.levelsScr = levels; showNewGame.menuTypistScr = menuTypist;
     }
 }

@@ -3,17 +3,16 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Sits on the New Game button: it can be pressed only when there is progress that a new game would
-/// clear.
+/// clear: a level beyond the first, a solved level or an unlocked secret.
 /// </summary>
 public class ShowNewGame : MonoBehaviour
 {
-    public GameManager gameManagerScr;
     public Levels levelsScr;
     public MenuTypist menuTypistScr;
 
     public void UpdateNewGameInteractivity()
     {
-        bool hasProgress = gameManagerScr.aGameHasStarted
+        bool hasProgress = levelsScr.currentLevel > 0
             || System.Array.IndexOf(levelsScr.levelsSolved, true) >= 0
             || menuTypistScr.secrets.ContainsValue(true);
         GetComponent<Button>().interactable = hasProgress;

@@ -182,10 +182,10 @@ namespace UnityEngine
         internal void DestroyTree()
         {
             if (destroyed) return;
+            destroyed = true; // first, so that no part wakes as the tree comes apart
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyTree();
             transform.SetParent(null, false);
             foreach (var c in components.ToArray()) RemoveComponent(c);
-            destroyed = true;
             Engine.objects.Remove(this);
         }
 
