@@ -33,9 +33,9 @@ public static class Program
         var clock = Stopwatch.StartNew();
         for (long frame = 1; !Engine.quitRequested; frame++)
         {
+            Engine.Frame(FrameTime);
             if (pending.Length == 0 && input.TryTake(out string line)) pending = line.StartsWith("/") ? line + "\n" : line + "\r";
             if (pending.Length > 0) pending = Act(pending);
-            Engine.Frame(FrameTime);
             if (frame % 15 == 0 || Engine.quitRequested)
             {
                 string screen = Display.Render();

@@ -7,14 +7,6 @@ using UnityEngine;
 /// </summary>
 public static class Props
 {
-    static GameObject Make(string name, Transform parent, Vector3 position, params System.Type[] components)
-    {
-        var go = new GameObject(name, components);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = position;
-        return go;
-    }
-
     static EdgeCollider2D Edge(GameObject go, float halfWidth)
     {
         var edge = go.AddComponent<EdgeCollider2D>();
@@ -27,38 +19,38 @@ public static class Props
         switch (prop)
         {
             case "floor":
-                var floor = Make("Floor", level, new Vector3(0, -4, 0));
+                var floor = Scene.Make("Floor", level, new Vector3(0, -4, 0));
                 Edge(floor, 8);
                 floor.AddComponent<ColliderParticles>().particleSystemPrefab = Engine.Prefab(new GameObject("Particles"));
                 break;
             case "clock":
-                var clock = Make("Clock", level, new Vector3(4, 2, 0)).AddComponent<LvlClock>();
-                clock.hoursTrans = Make("HourHand", clock.transform, Vector3.zero).transform;
-                clock.minutesTrans = Make("MinuteHand", clock.transform, Vector3.zero).transform;
+                var clock = Scene.Make("Clock", level, new Vector3(4, 2, 0)).AddComponent<LvlClock>();
+                clock.hoursTrans = Scene.Make("HourHand", clock.transform, Vector3.zero).transform;
+                clock.minutesTrans = Scene.Make("MinuteHand", clock.transform, Vector3.zero).transform;
                 break;
             case "seesaw":
-                var seesaw = Make("Seesaw", level, new Vector3(0, -2.5f, 0), typeof(SeeSawer));
+                var seesaw = Scene.Make("Seesaw", level, new Vector3(0, -2.5f, 0), typeof(SeeSawer));
                 Edge(seesaw, 3);
-                Make("SeesawShadow", level, new Vector3(0.1f, -2.6f, 0)).AddComponent<MatchAngle>().gameObectRef = seesaw.transform;
+                Scene.Make("SeesawShadow", level, new Vector3(0.1f, -2.6f, 0)).AddComponent<MatchAngle>().gameObectRef = seesaw.transform;
                 break;
             case "whale":
-                var whale = Make("Whale", level, new Vector3(-4, -3, 0));
+                var whale = Scene.Make("Whale", level, new Vector3(-4, -3, 0));
                 Edge(whale, 1);
-                var spout = Make("Spout", whale.transform, new Vector3(0, 1, 0), typeof(BoxCollider2D), typeof(AreaEffector2D));
+                var spout = Scene.Make("Spout", whale.transform, new Vector3(0, 1, 0), typeof(BoxCollider2D), typeof(AreaEffector2D));
                 spout.GetComponent<BoxCollider2D>().isTrigger = true;
                 spout.AddComponent<WhaleSpoutAnim>();
                 break;
             case "portal":
-                var portal = Make("Portal", level, new Vector3(0, -2, 0), typeof(BoxCollider2D), typeof(Portal));
+                var portal = Scene.Make("Portal", level, new Vector3(0, -2, 0), typeof(BoxCollider2D), typeof(Portal));
                 portal.GetComponent<BoxCollider2D>().size = new Vector2(2, 0.3f);
                 break;
             case "wave":
-                var grid = Make("WaveGrid", level, Vector3.zero).AddComponent<Gen1>();
+                var grid = Scene.Make("WaveGrid", level, Vector3.zero).AddComponent<Gen1>();
                 grid.itemPrefab = Engine.Prefab(new GameObject("WaveItem", typeof(MeshRenderer)));
-                grid.genWave = Make("Wave", grid.transform, Vector3.zero);
+                grid.genWave = Scene.Make("Wave", grid.transform, Vector3.zero);
                 break;
             case "spheres":
-                var network = Make("SphereNetwork", level, Vector3.zero).AddComponent<SphereGen>();
+                var network = Scene.Make("SphereNetwork", level, Vector3.zero).AddComponent<SphereGen>();
                 network.FlashCirclePrefab = Engine.Prefab(new GameObject("FlashCircle", typeof(SpriteRenderer)));
                 network.lineColorA = new Color(0.3f, 0.3f, 0.3f, 0.5f);
                 network.lineColorB = new Color(0.9f, 0.9f, 1f);
@@ -67,8 +59,8 @@ public static class Props
             case "eyes":
                 for (int i = -1; i <= 1; i += 2)
                 {
-                    var eye = Make("Eye", level, new Vector3(i, 3.2f, 0));
-                    pupils.Add(Make("Pupil", eye.transform, Vector3.zero).AddComponent<Pupil>());
+                    var eye = Scene.Make("Eye", level, new Vector3(i, 3.2f, 0));
+                    pupils.Add(Scene.Make("Pupil", eye.transform, Vector3.zero).AddComponent<Pupil>());
                 }
                 break;
         }

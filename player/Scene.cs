@@ -30,7 +30,7 @@ public static class Scene
         return go;
     }
 
-    static GameObject Make(string name, Transform parent, Vector3 position, params Type[] components)
+    internal static GameObject Make(string name, Transform parent, Vector3 position, params Type[] components)
     {
         var go = Make(name, parent, components);
         go.transform.localPosition = position;

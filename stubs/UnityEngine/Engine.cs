@@ -53,6 +53,12 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop with the given time step.</summary>
         public static void Frame(float deltaTime)
         {
+            if (sceneToLoad != null)
+            {
+                string name = sceneToLoad;
+                sceneToLoad = null;
+                LoadScene(name, scenes[name]);
+            }
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach (var b in Behaviours())
@@ -70,7 +76,7 @@ namespace UnityEngine
                 if (coroutines.Contains(coroutine) && coroutine.resumeAt <= Time.time) Step(coroutine);
             grids.Clear();
             foreach (var b in Behaviours())
-                if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnGUI");
+                if (b.started && b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnGUI");
             gridClick = null;
             foreach (var destroy in pendingDestroys.ToArray())
             {
@@ -80,12 +86,6 @@ namespace UnityEngine
             }
             keysDown.Clear();
             mouseDown.Clear();
-            if (sceneToLoad != null)
-            {
-                string name = sceneToLoad;
-                sceneToLoad = null;
-                LoadScene(name, scenes[name]);
-            }
         }
 
         static List<MonoBehaviour> Behaviours()
@@ -204,7 +204,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene();
-        /// <summary>Builds the scene again at the end of the frame, as the engine does.</summary>
+        /// <summary>Builds the scene again once the frame has ended, as the engine does.</summary>
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName);
     }
 }

@@ -98,13 +98,14 @@ namespace UnityEngine
                 }
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
+            Rect[] bounds = colliders.ConvertAll(c => c.WorldBounds()).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
                     if ((bodyA == null && bodyB == null) || bodyA == bodyB) continue;
-                    Rect ra = a.WorldBounds(), rb = b.WorldBounds();
+                    Rect ra = bounds[i], rb = bounds[j];
                     float minX = Mathf.Max(ra.x, rb.x), maxX = Mathf.Min(ra.x + ra.width, rb.x + rb.width);
                     float minY = Mathf.Max(ra.y, rb.y), maxY = Mathf.Min(ra.y + ra.height, rb.y + rb.height);
                     if (minX > maxX || minY > maxY) continue;
