@@ -178,8 +178,8 @@ public class Levels : MonoBehaviour
 
     public void HideWeittThenLoadLevel(int index)
     {
-        // In SOLVED_LEVELS mode a click resets the chosen level, including its solved flag,
-        // instead of loading it normally.
+        // In SOLVED_LEVELS mode a click fully resets the chosen level, replaying it after the win
+        // graphic fades, instead of loading it normally.
         if(gameManagerScr.gameMode == GameManager.GameMode.SOLVED_LEVELS)
         {
             uiControllerScr.ResetLevel(fullReset:true, level:index);

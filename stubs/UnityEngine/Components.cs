@@ -44,7 +44,6 @@ namespace UnityEngine
         public int positionCount { get => positions.Length; set => System.Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public void SetPositions(Vector3[] newPositions) => System.Array.Copy(newPositions, positions, positionCount);
-        /// <summary>Not a Unity member: lets the start read the line.</summary>
         public Vector3 GetPosition(int index) => positions[index];
     }
 
