@@ -101,7 +101,7 @@ public static class Display
     {
         foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
             foreach (var button in root.transform.GetComponentsInChildren<Button>(false))
-                if (button.interactable && Shown(button.gameObject) && VisibleUpward(button.transform)
+                if (button.interactable && VisibleUpward(button.transform)
                     && string.Equals(button.GetComponentInChildren<Text>().text.Trim(), label.Trim(), System.StringComparison.OrdinalIgnoreCase))
                     return button;
         return null;
