@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop (Awake, Start, Update, coroutines, Invoke, OnGUI,
-// deferred Destroy), Time, Input, Application, scene loading and GUI.SelectionGrid. Engine is not a
-// Unity type: it holds the few calls the start uses to drive the stand-in.
+// deferred Destroy; a script's exception is logged and ends that call only), Time, Input,
+// Application, scene loading and GUI.SelectionGrid. Engine is not a Unity type: it holds the few
+// calls the start uses to drive the stand-in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,7 +71,7 @@ namespace UnityEngine
             {
                 if (invoke.time > Time.time) continue;
                 invokes.Remove(invoke);
-                if (invoke.owner) Find(invoke.owner.GetType(), invoke.method)?.Invoke(invoke.owner, null);
+                if (invoke.owner && Find(invoke.owner.GetType(), invoke.method) is MethodInfo method) Call(method, invoke.owner, null);
             }
             foreach (var coroutine in coroutines.ToArray())
                 if (coroutines.Contains(coroutine) && coroutine.resumeAt <= Time.time) Step(coroutine);
@@ -116,7 +117,10 @@ namespace UnityEngine
 
         internal static void Step(Coroutine coroutine)
         {
-            if (!coroutine.routine.MoveNext()) { coroutines.Remove(coroutine); return; }
+            bool more;
+            try { more = coroutine.routine.MoveNext(); }
+            catch (Exception e) { Console.Error.WriteLine(e); more = false; }
+            if (!more) { coroutines.Remove(coroutine); return; }
             object yielded = coroutine.routine.Current;
             coroutine.resumeAt = yielded is WaitForSeconds wait ? Time.time + wait.seconds : Time.time + 1e-6f;
         }
@@ -126,7 +130,14 @@ namespace UnityEngine
         {
             MethodInfo method = Find(target.GetType(), message);
             if (method == null || target.destroyed) return;
-            method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
+            Call(method, target, method.GetParameters().Length == 0 ? null : new[] { argument });
+        }
+
+        /// <summary>As the engine does, an exception thrown by a script is logged and ends that call only.</summary>
+        static void Call(MethodInfo method, object target, object[] arguments)
+        {
+            try { method.Invoke(target, arguments); }
+            catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
         }
 
         static MethodInfo Find(Type type, string name)
