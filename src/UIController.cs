@@ -136,6 +136,7 @@ public class UIController : MonoBehaviour
         {
             gameManagerScr.gameMode = GameManager.GameMode.GAME;
             gameManagerScr.aGameHasStarted = true;
+            levelsSrc.GetCurrentLevel().SetActive(true);
             gameManagerScr.PlayTrack(GameManager.MusicTrack.INGAME);
             coroutineRunnerScr.StartSmartCoroutine("ShowKeyboardHinterCR", null);
             coroutineRunnerScr.StopSmartCoroutine("StopLevelUnlockedDisplayCR");
