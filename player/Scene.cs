@@ -163,7 +163,7 @@ public static class Scene
         var winMenu = Add<WinMenu>(winMenuObj);
         MakeButton("Replay", winMenuObj.transform, uiController.WM_ReplayLevelController);
         MakeButton("Levels", winMenuObj.transform, uiController.WM_LevelsController);
-        var nextButton = MakeButton("Next", canvas, uiController.NextLevelController);
+        var nextButton = MakeButton("Next", winMenuObj.transform, uiController.NextLevelController);
 
         var hinterObj = Make("KeyboardHinter", null);
         var hinter = Add<KeyboardHinter>(hinterObj);
