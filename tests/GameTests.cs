@@ -108,6 +108,7 @@ public class GameTests : Play
         Assert.Equal(Mode_.CONGRATS, Mode);
         Assert.True(Find("WinGame").activeSelf);
         Assert.Equal("PencilGoLeft", Playing("Pencil"));
+        Assert.Null(Display.FindButton("Next"));
         Run(2.1f);
         Assert.Equal(Congrats.CongratsState.JUMPING, Scene.congrats.state);
     }
@@ -163,6 +164,12 @@ public class GameTests : Play
         Assert.Equal(Mode_.GAME, Mode);
         Assert.Equal("InGame", Music);
         Assert.Contains("1. Say yes", Screen);
+        Type("yes");
+        Run(1f);
+        Click("Replay");
+        Run(3f);
+        Type("yes");
+        Assert.Equal(Mode_.SOLVED, Mode);
     }
 
     [Fact]
@@ -174,6 +181,7 @@ public class GameTests : Play
         Assert.True(Find("MainMenuContent2").activeInHierarchy);
         Assert.False(Find("Level1").activeSelf);
         Click("Continue");
+        Assert.True(Find("Level1").activeSelf);
         Solve();
         Click("Menu");
         Assert.Equal(Mode_.MENU, Mode);
