@@ -48,7 +48,7 @@ public static class Scene
     {
         var button = Make(label, parent, typeof(RectTransform), typeof(Button)).GetComponent<Button>();
         MakeText("Label", button.transform, label);
-        if (onClick != null) button.onClick.AddListener(onClick);
+        button.onClick.AddListener(onClick);
         return button;
     }
 

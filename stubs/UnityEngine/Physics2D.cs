@@ -99,11 +99,12 @@ namespace UnityEngine
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
             Rect[] bounds = colliders.ConvertAll(c => c.WorldBounds()).ToArray();
+            Rigidbody2D[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     if ((bodyA == null && bodyB == null) || bodyA == bodyB) continue;
                     Rect ra = bounds[i], rb = bounds[j];
                     float minX = Mathf.Max(ra.x, rb.x), maxX = Mathf.Min(ra.x + ra.width, rb.x + rb.width);
