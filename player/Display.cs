@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Stands in for the renderer: a text print of what is on screen and what plays. Texts, typed letters
 /// with their colour, buttons (and whether each can be pressed), sprites, edges of the debug view,
-/// the clip each Animation plays, the music, the typing sounds and the GUI grids.
+/// the clip each Animation plays, the music and its volume, the typing sounds and the GUI grids.
 /// </summary>
 public static class Display
 {
@@ -16,7 +16,7 @@ public static class Display
     {
         var lines = new List<string>();
         var music = Scene.gameManager.GetComponent<AudioSource>();
-        lines.Add("music: " + (music.isPlaying ? music.clip.name : "-"));
+        lines.Add("music: " + (music.isPlaying ? music.clip.name + (music.volume < 1 ? $" (volume {music.volume:F1})" : "") : "-"));
         foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects()) Walk(root, lines);
         foreach (var (texts, selected) in Engine.grids)
             lines.Add("grid: " + string.Join(" | ", texts.Where(t => t != null).Select((t, i) => i == selected ? "(" + t + ")" : t)));
