@@ -55,7 +55,7 @@ public class CongratsDreamer : MonoBehaviour
         {
             retry = false;
             // Random.Range with ints excludes the upper bound.
-            index = Random.Range(0, weitts.Length - 1);
+            index = Random.Range(0, weitts.Length);
             rotation = Random.Range(-5f, 5f);
             speed = Random.Range(1f, 3f);
             distance = Random.Range(1f, 4f);

@@ -70,6 +70,10 @@ public class GameManager : MonoBehaviour
 
     public void ReturnToRegularMusic()
     {
+        if (currentMusicClip == (int)MusicTrack.INGAME)
+        {
+            return;
+        }
         StartCoroutine(FadeOutMusic(0, 1f));
     }
 

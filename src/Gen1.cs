@@ -65,6 +65,7 @@ public class Gen1 : MonoBehaviour
         lr.SetPosition(0, start);
         lr.SetPosition(1, end);
         Destroy(myLine, duration);
+        Destroy(lr.material, duration);
     }
 
     // Update is called once per frame

@@ -226,16 +226,6 @@ public class MenuTypist : MonoBehaviour
 
     private void UnlockLevel(string word, int index)
     {
-        switch (gameManagerScr.gameMode)
-        {
-            case GameManager.GameMode.LEVELS:
-                levelsScr.gameObject.SetActive(false);
-                break;
-            case GameManager.GameMode.SOLVED_LEVELS:
-                levelsScr.gameObject.SetActive(false);
-                break;
-        }
-
         // These two words return before being marked found or setting foundword, so they can be
         // typed again; clearing the log stops them matching on the next frame.
         if (word == "playcongrats")
@@ -254,6 +244,16 @@ public class MenuTypist : MonoBehaviour
             pencilArmAnimation.Play("ArmWave");
 
             return;
+        }
+
+        switch (gameManagerScr.gameMode)
+        {
+            case GameManager.GameMode.LEVELS:
+                levelsScr.gameObject.SetActive(false);
+                break;
+            case GameManager.GameMode.SOLVED_LEVELS:
+                levelsScr.gameObject.SetActive(false);
+                break;
         }
 
         pencilDancerScr.StartDancing();

@@ -35,7 +35,8 @@ public class SoundEffects : MonoBehaviour {
 
     private float GetFloat(string stringValue, float defaultValue) {
         float val = defaultValue;
-        float.TryParse(stringValue, out val);
+        if (!float.TryParse(stringValue, out val))
+            val = defaultValue;
         return val;
     }
 }

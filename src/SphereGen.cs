@@ -113,6 +113,7 @@ public class SphereGen : MonoBehaviour {
         lr.SetPosition(1, end);
         
         GameObject.Destroy(myLine, duration);
+        GameObject.Destroy(lr.material, duration);
     }
 
     private void Update(){
@@ -133,9 +134,8 @@ public class SphereGen : MonoBehaviour {
 
         // Loops over spheres and compares to all of the other spheres to create a set of connecting lines (for the "grid")
         for (int i = 0; i < (spheres_count-1); i++){
-            // j starts at 1 rather than i + 1, so each close pair can be counted from both sides
-            // and a sphere meets itself at distance 0, which is below maxDistance.
-            for (int j = 1; j < spheres_count; j++){
+            // j starts at i + 1, so each close pair is counted once and no sphere meets itself.
+            for (int j = i + 1; j < spheres_count; j++){
 
                 float distance = Vector3.Distance(spheres[i], spheres[j]);
                 
@@ -200,28 +200,28 @@ public class SphereGen : MonoBehaviour {
         if (electricsCount >= max_electrics_count) return;
 
         while (true) {
-            // A path close enough to the right contact ends there, with that point written one
-            // past electricsCount.
+            // A path close enough to the right contact ends there.
             float distToRight = Vector3.Distance(electrics[electricsCount - 1], rightContact);
             if (distToRight <= maxDistance) {
-                electrics[electricsCount] = rightContact;
+                electrics[electricsCount++] = rightContact;
                 break;
             }
 
-            // One pass appends every sphere within reach of the current tip and further right, and
-            // the tip moves as each is added.
+            // Each pass appends every sphere within reach of the current tip and further right, and
+            // the tip moves as each is added; passes repeat until one adds none or the array is full.
+            int passStart = electricsCount;
             for (int i = 0; i < spheres_count; i++) {
                 if (spheres[i].x > electrics[electricsCount - 1].x) {
                     float d = Vector3.Distance(electrics[electricsCount - 1], spheres[i]);
                     if (d <= maxDistance) {
                         electrics[electricsCount] = spheres[i];
                         electricsCount++;
-                        if (electricsCount >= max_electrics_count) return;
+                        if (electricsCount >= max_electrics_count) break;
                     }
                 }
             }
             
-            break;
+            if (electricsCount == passStart || electricsCount >= max_electrics_count) break;
         }
 
         // Starts at 1, so the segment leaving the left contact is not drawn.

@@ -265,7 +265,7 @@ public class GameTests : Play
             Assert.True(Scene.menuTypist.GetSecretIsUnlocked(secrets[i]));
             Assert.Equal("PencilDancer", Playing("Pencil"));
             Assert.Equal("Unlocked", Music);
-            Run(3.3f);
+            Run(3.5f);
             Assert.Contains(secrets[i].ToUpper() + "}LEVELUNLOCKED", Screen);
             Type("x");
             Run(0.5f);
@@ -274,14 +274,20 @@ public class GameTests : Play
         }
         SaveData save = SaveSystem.LoadGame();
         Assert.Equal(3, System.Array.FindAll(save.secretSolveds, s => s).Length);
+        Run(30f);
+        Assert.Equal("InGame", Music);
+        Assert.Equal(1f, Scene.gameManager.GetComponent<AudioSource>().volume);
     }
 
     [Fact]
     public void PlaycongratsPlaysTheEndingAndThanksforplayingWavesTheArm()
     {
+        Click("Play");
+        Click("Levels");
         Type("thanksforplaying");
         Run(0.1f);
         Assert.Equal("ArmWave", Playing("PencilArm"));
+        Assert.True(Scene.levels.gameObject.activeSelf);
         Type("playcongrats");
         Run(0.1f);
         Assert.Equal(Mode_.CONGRATS, Mode);

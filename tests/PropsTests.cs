@@ -94,7 +94,9 @@ public class PropsTests : Play
         Transform wave = Find("Wave").transform;
         Assert.Equal(100, wave.childCount);
         Assert.NotEqual(wave.GetChild(0).position.z, wave.GetChild(55).position.z);
-        Assert.NotNull(Find("New Game Object").GetComponent<LineRenderer>());
+        Material waveLine = Find("New Game Object").GetComponent<LineRenderer>().material;
+        Run(0.3f);
+        Assert.False(waveLine, "a line's material outlives its line");
         Click("Levels");
         Click("7");
         Run(0.5f);
@@ -102,7 +104,33 @@ public class PropsTests : Play
         Assert.Equal(530, network.childCount);
         bool drawn = false;
         for (int i = 0; i < 500; i++)
-            drawn |= network.GetChild(i).GetComponent<LineRenderer>().GetPosition(0).ToString() != Vector3.zero.ToString();
+        {
+            var line = network.GetChild(i).GetComponent<LineRenderer>();
+            drawn |= line.GetPosition(0).ToString() != Vector3.zero.ToString();
+            Assert.True(line.GetPosition(0).Equals(Vector3.zero) || !line.GetPosition(0).Equals(line.GetPosition(1)), "a sphere is joined to itself");
+        }
         Assert.True(drawn);
+
+        // A chain 0.75 apart from x = 9.25 back to -9.5, listed right to left, the other spheres far off:
+        // the lightning follows it all the way to the right contact at x = 10.1.
+        var sphereGen = network.GetComponent<SphereGen>();
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var spheres = (Vector3[])typeof(SphereGen).GetField("spheres", flags).GetValue(sphereGen);
+        var velocities = (Vector3[])typeof(SphereGen).GetField("velocities", flags).GetValue(sphereGen);
+        for (int i = 0; i < 100; i++)
+        {
+            spheres[i] = i <= 25 ? new Vector3(9.25f - 0.75f * i, 0, 0) : new Vector3(0, 0, 10 + 2 * i);
+            velocities[i] = Vector3.zero;
+        }
+        Engine.Frame(1f / 60f);
+        LineRenderer last = null;
+        foreach (var root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+            if (root.name == "temp line" && root.GetComponent<LineRenderer>() is var line
+                && line.GetPosition(0).ToString() == "(9.25, 0.00, 0.00)" && line.GetPosition(1).ToString() == "(10.10, 0.00, 0.00)")
+                last = line;
+        Assert.True(last != null, "the lightning does not reach the right contact");
+        Material lightning = last.material;
+        Run(0.3f);
+        Assert.False(lightning, "a line's material outlives its line");
     }
 }

@@ -111,6 +111,7 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go) go.DestroyTree();
             else if (obj is Component c) c.gameObject.RemoveComponent(c);
+            else obj.destroyed = true;
         }
     }
 
