@@ -70,11 +70,7 @@ public class GameManager : MonoBehaviour
 
     public void ReturnToRegularMusic()
     {
-        if (currentMusicClip == (int)MusicTrack.INGAME)
-        {
-            return;
-        }
-        StartCoroutine(FadeOutMusic(0, 1f));
+        PlayTrack(MusicTrack.INGAME);
     }
 
     public void PlayTrack(MusicTrack trackName)
