@@ -145,8 +145,8 @@ public class MenuTypist : MonoBehaviour
         {
             if (Input.GetKeyDown(k))
             {
-                // KeyCode.A to KeyCode.Z are 97 to 122, so only letter keys are logged.
-                if ((int)k >= 97 && (int)k <= 122)
+                // Only letter keys are logged.
+                if (k >= KeyCode.A && k <= KeyCode.Z)
                 {
                     WriteCharacter(k);
                 }
@@ -156,7 +156,7 @@ public class MenuTypist : MonoBehaviour
 
     private void WriteCharacter(KeyCode key)
     {
-        int index = (int)key - 97;
+        int index = (int)key - (int)KeyCode.A;
         // KeyCode names are "A" to "Z", so the log holds uppercase letters.
         char character = key.ToString()[0];
         WriteCharacter(index, character);
@@ -327,9 +327,9 @@ public class MenuTypist : MonoBehaviour
         int i = 0;
         while (i < word.Length)
         {
-            // Expects lowercase a to z: 'l' - 97 = 11 picks the "L" template. The lowercase char
+            // Expects lowercase a to z: 'l' - 'a' = 11 picks the "L" template. The lowercase char
             // it logs cannot match the uppercase search patterns.
-            WriteCharacter((word[i] - 97), word[i]); //Converts char into index
+            WriteCharacter(word[i] - 'a', word[i]); //Converts char into index
             if (index + i < charactersParent.childCount)
             {
                 charactersParent.GetChild(index + i).gameObject.AddComponent<SecretUnveiled>();
@@ -399,7 +399,7 @@ public class MenuTypist : MonoBehaviour
         int i = 0;
         while (i < word.Length)
         {
-            WriteCharacter((word[i] - 97), word[i]); //Converts char into index
+            WriteCharacter(word[i] - 'a', word[i]); //Converts char into index
             yield return new WaitForSeconds(0.1f);
             i++;
         }

@@ -75,8 +75,7 @@ public class TextFallGen : MonoBehaviour {
 
         // key listener to process the letter
         foreach(KeyCode code in System.Enum.GetValues(typeof(KeyCode))) {
-            // Key codes 97 to 122 are the letter keys A to Z.
-            if (Input.GetKeyDown(code) && (int)code >= 97 && (int)code <= 122) {
+            if (Input.GetKeyDown(code) && code >= KeyCode.A && code <= KeyCode.Z) {
                 if (!gameManagerScr.seenKeyboardHint) {
                     gameManagerScr.seenKeyboardHint = true;
                     SaveSystem.SaveGame(gameManagerScr, levelsScr, menuTypistScr);
