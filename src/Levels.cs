@@ -79,7 +79,7 @@ public class Levels : MonoBehaviour
         {
             // Button i always matches levelsList[i]; every index-based lookup elsewhere relies on
             // this one-to-one order.
-            GameObject instanceButton = (GameObject)Instantiate(button, Vector3.zero, Quaternion.identity, transform);
+            GameObject instanceButton = Instantiate(button, Vector3.zero, Quaternion.identity, transform);
             instanceButton.AddComponent<Mask>();
             Text text = instanceButton.transform.GetComponentInChildren<Text>();
             text.text = (i + 1).ToString();
@@ -97,15 +97,15 @@ public class Levels : MonoBehaviour
 
             if(i == secretLevelAdumbrate)
             {
-                hintSucc = (GameObject)Instantiate(hintAdumbrate, Vector3.zero, Quaternion.identity, transform);
+                hintSucc = Instantiate(hintAdumbrate, Vector3.zero, Quaternion.identity, transform);
             }
             else if(i == secretLevelDNA)
             {
-                hintSucc = (GameObject)Instantiate(hintMusic, Vector3.zero, Quaternion.identity, transform);
+                hintSucc = Instantiate(hintMusic, Vector3.zero, Quaternion.identity, transform);
             }
             else if(i == secretLevelPetrichor)
             {
-                hintSucc = (GameObject)Instantiate(hintWeitt, Vector3.zero, Quaternion.identity, transform);
+                hintSucc = Instantiate(hintWeitt, Vector3.zero, Quaternion.identity, transform);
             }
 
             // Secret buttons start locked and muted; UpdateLevelPositions enables them once their
@@ -281,7 +281,7 @@ public class Levels : MonoBehaviour
         RectTransform buttonRectTransform = button.GetComponent<RectTransform>();
         // Buttons per row. For example, 20 levels over 3 rows gives ceil(6.67) = 7 per row, with a
         // short last row.
-        int levelsInCollumn = Mathf.CeilToInt((float)levelsList.Count / (float)rows);
+        int levelsInCollumn = Mathf.CeilToInt((float)levelsList.Count / rows);
        
         for (int i = 0; i < levelsList.Count; i++)
         {

@@ -172,7 +172,7 @@ public class SphereGen : MonoBehaviour {
                 Vector3 scale = flashcircles[circleIndex].transform.localScale;
                 // More links give a smaller target; with min 4, max 10 and 7 links, t = 0.5 and
                 // the target is 0.55.
-                float target = Mathf.Lerp(1f, 0.1f, (float)(intersectionCounts[i] - flashCircleIntersectionCountMin) / (float)(flashCircleIntersectionCountMax - flashCircleIntersectionCountMin));
+                float target = Mathf.Lerp(1f, 0.1f, (float)(intersectionCounts[i] - flashCircleIntersectionCountMin) / (flashCircleIntersectionCountMax - flashCircleIntersectionCountMin));
                 scale.x = Mathf.Lerp(scale.x, target, flashSpeed * Time.deltaTime);
                 Vector3 newScale = new Vector3(scale.x, scale.x, scale.x);
                 flashcircles[circleIndex].transform.localScale = newScale;
