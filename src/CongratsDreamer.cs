@@ -82,8 +82,7 @@ public class CongratsDreamer : MonoBehaviour
             var layer = weittTrans.parent.GetChild(i).gameObject;
             layer.SetActive(true);
             int layerIndex = FindWobblerIndex(layer.GetComponent<Wobbler>());
-            var routine = FadeInOutWeitt(layerIndex, rotation, speed, distance);
-            StartCoroutine(routine);
+            StartCoroutine(FadeInOutWeitt(layerIndex, rotation, speed, distance));
         }
     }
 

@@ -325,9 +325,7 @@ public class Levels : MonoBehaviour
 
     public List<GameObject> GetWeitts()
     {
-        List<GameObject> weitts = GetGameObjectsFromChildrenOf(GetWeitt(), "weitt");
-
-        return weitts;
+        return GetGameObjectsFromChildrenOf(GetWeitt(), "weitt");
     }
 
     /// <summary>

@@ -75,8 +75,7 @@ public class MenuTypist : MonoBehaviour
             myPrefab.transform.parent = alphabetParent;
             myPrefab.SetActive(false);
 
-            Transform myPrefabTransform = myPrefab.transform;
-            myPrefabTransform.localScale = scale;
+            myPrefab.transform.localScale = scale;
 
             TextMesh myTextMesh = myPrefab.GetComponent<TextMesh>();
             myTextMesh.text = alphabet[i].ToString();

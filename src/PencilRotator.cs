@@ -27,8 +27,6 @@ public class PencilRotator : MonoBehaviour
         if (gameManagerScr.gameMode != requiredGameMode)
             return;
 
-        float smoothverBy = 1f;
-
         accumulatedTime += Time.deltaTime;
         // Wraps the clock so its float value stays bounded and Sin keeps its precision in long
         // sessions.
@@ -37,7 +35,7 @@ public class PencilRotator : MonoBehaviour
 
         // z = sin(t * speed) * degrees + offset; with the defaults the pencil swings 5 degrees
         // each way with a period of pi seconds.
-        Vector3 myAngle = new Vector3(0, 0, Mathf.Sin(accumulatedTime * speed) * degrees * smoothverBy + offset);
+        Vector3 myAngle = new Vector3(0, 0, Mathf.Sin(accumulatedTime * speed) * degrees + offset);
         transform.eulerAngles = myAngle;
 
         // The rotated up direction, for other scripts to read.

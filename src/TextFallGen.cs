@@ -99,8 +99,7 @@ public class TextFallGen : MonoBehaviour {
 
         // make letter launch from the pencil
         Rigidbody2D rb = instance.GetComponent<Rigidbody2D>();
-        Vector3 tempVar = pencilRotatorScr.angleExport;
-        rb.AddForce(tempVar * spawnForce);
+        rb.AddForce(pencilRotatorScr.angleExport * spawnForce);
 
         // check the container for a solution
         wordCheckerScr.AddChar(key.ToString()[0]);
