@@ -90,9 +90,9 @@ public class Gen1 : MonoBehaviour
                     Color c = new Color(0.5f, 0.1f, p.z / 2 + 0.5f);
                     rend.material.color = c;
                 }
-                int distMIS = TwistDistance(twistCenter.x, twistCenter.y, x, y);
+                int twistDistance = TwistDistance(twistCenter.x, twistCenter.y, x, y);
                 // With the defaults, distance 3 starts the twist at 1 + 1*3 = 4 s.
-                float thisTwistStart = twistStartTime + twistSeparationTime * distMIS;
+                float thisTwistStart = twistStartTime + twistSeparationTime * twistDistance;
                 if (timer >= thisTwistStart) {
                     Vector3 r = new Vector3(0, 0, Mathf.Sin((timer-thisTwistStart) / twistSpeed) * twistScale);
                     item.transform.eulerAngles = r;

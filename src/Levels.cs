@@ -93,27 +93,27 @@ public class Levels : MonoBehaviour
             rectTransform.offsetMax = o;
 
             // MATCH CASES
-            GameObject hintSucc = null;
+            GameObject hint = null;
 
             if(i == secretLevelAdumbrate)
             {
-                hintSucc = Instantiate(hintAdumbrate, Vector3.zero, Quaternion.identity, transform);
+                hint = Instantiate(hintAdumbrate, Vector3.zero, Quaternion.identity, transform);
             }
             else if(i == secretLevelDNA)
             {
-                hintSucc = Instantiate(hintMusic, Vector3.zero, Quaternion.identity, transform);
+                hint = Instantiate(hintMusic, Vector3.zero, Quaternion.identity, transform);
             }
             else if(i == secretLevelPetrichor)
             {
-                hintSucc = Instantiate(hintWeitt, Vector3.zero, Quaternion.identity, transform);
+                hint = Instantiate(hintWeitt, Vector3.zero, Quaternion.identity, transform);
             }
 
             // Secret buttons start locked and muted; UpdateLevelPositions enables them once their
             // secret is unlocked.
-            if(i >= secretLevelAdumbrate && hintSucc != null)
+            if(i >= secretLevelAdumbrate && hint != null)
             {
-                hintSucc.transform.SetParent(instanceButton.transform);
-                hintSucc.transform.localPosition = new Vector3(0, 130, 0);
+                hint.transform.SetParent(instanceButton.transform);
+                hint.transform.localPosition = new Vector3(0, 130, 0);
 
                 instanceButton.GetComponent<Button>().interactable = false;
                 instanceButton.transform.GetChild(3).GetComponent<Text>().color = secretLevelColorMuted;
@@ -281,16 +281,16 @@ public class Levels : MonoBehaviour
         RectTransform buttonRectTransform = button.GetComponent<RectTransform>();
         // Buttons per row. For example, 20 levels over 3 rows gives ceil(6.67) = 7 per row, with a
         // short last row.
-        int levelsInCollumn = Mathf.CeilToInt((float)levelsList.Count / rows);
+        int levelsPerRow = Mathf.CeilToInt((float)levelsList.Count / rows);
        
         for (int i = 0; i < levelsList.Count; i++)
         {
-            int row = i / levelsInCollumn;
+            int row = i / levelsPerRow;
             
             // Centres each row on x = 0. With 7 per row and width w, column 0 sits at -3w and
             // column 6 at +3w.
             Vector3 posOffset = new Vector3(
-                (i % levelsInCollumn) * buttonRectTransform.rect.width - levelsInCollumn/2f * buttonRectTransform.rect.width + 0.5f * buttonRectTransform.rect.width,
+                (i % levelsPerRow) * buttonRectTransform.rect.width - levelsPerRow/2f * buttonRectTransform.rect.width + 0.5f * buttonRectTransform.rect.width,
                 -row * buttonRectTransform.rect.height,
                 0f);
 
@@ -351,8 +351,8 @@ public class Levels : MonoBehaviour
 
     public LevelInfo GetLevelInfoScr()
     {
-        GameObject currentLevel = levelsList[this.currentLevel];
-        LevelInfo levelInfoScr = currentLevel.GetComponent<LevelInfo>();
+        GameObject level = levelsList[currentLevel];
+        LevelInfo levelInfoScr = level.GetComponent<LevelInfo>();
 
         if(levelInfoScr)
         {

@@ -71,20 +71,20 @@ public class MenuTypist : MonoBehaviour
     {
         for (int i = 0; i < characters_count; i++)
         {
-            GameObject myPrefab = Instantiate(characterPrefab, Vector3.zero, Quaternion.identity);
-            myPrefab.transform.parent = alphabetParent;
-            myPrefab.SetActive(false);
+            GameObject letter = Instantiate(characterPrefab, Vector3.zero, Quaternion.identity);
+            letter.transform.parent = alphabetParent;
+            letter.SetActive(false);
 
-            myPrefab.transform.localScale = scale;
+            letter.transform.localScale = scale;
 
-            TextMesh myTextMesh = myPrefab.GetComponent<TextMesh>();
+            TextMesh myTextMesh = letter.GetComponent<TextMesh>();
             myTextMesh.text = alphabet[i].ToString();
 
-            BoxCollider2D myBoxCollider = myPrefab.GetComponent<BoxCollider2D>();
+            BoxCollider2D myBoxCollider = letter.GetComponent<BoxCollider2D>();
             // Shrinks the hit box to three quarters, e.g. 1 x 1 becomes 0.75 x 0.75.
             myBoxCollider.size = myBoxCollider.size * 0.75f;
 
-            characters[i] = myPrefab;
+            characters[i] = letter;
         }
     }
 
@@ -163,9 +163,9 @@ public class MenuTypist : MonoBehaviour
 
     private void WriteCharacter(int intToWrite, char charToWrite)
     {
-        GameObject myPrefab = Instantiate(characters[intToWrite], location, Quaternion.identity);
-        myPrefab.transform.parent = charactersParent;
-        myPrefab.SetActive(true);
+        GameObject instance = Instantiate(characters[intToWrite], location, Quaternion.identity);
+        instance.transform.parent = charactersParent;
+        instance.SetActive(true);
 
         AddChar(charToWrite); //Logging
     }

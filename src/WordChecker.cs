@@ -16,10 +16,10 @@ public class WordChecker : MonoBehaviour
     public Color winColor = new Color(0f, 1f, 0f, 1f);
     public Color nearmissColor = new Color(0f, 1f, 0f, 1f);
 
-    const int MAX_TYPES_CHARACTERS = 2000;
+    const int MAX_TYPED_CHARACTERS = 2000;
     const int MAX_SOLUTION_CHARACTERS = 50;
 
-    char[] myChars = new char[MAX_TYPES_CHARACTERS];
+    char[] myChars = new char[MAX_TYPED_CHARACTERS];
 
     void Start()
     {
@@ -40,9 +40,9 @@ public class WordChecker : MonoBehaviour
     {
         myChars[myLocationsCount] = character;
         ++myLocationsCount;
-        // The count is capped at MAX_TYPES_CHARACTERS-1, so once full, each new character
+        // The count is capped at MAX_TYPED_CHARACTERS-1, so once full, each new character
         // overwrites the last slot.
-        myLocationsCount = Mathf.Min(myLocationsCount, MAX_TYPES_CHARACTERS-1);
+        myLocationsCount = Mathf.Min(myLocationsCount, MAX_TYPED_CHARACTERS-1);
     }
 
     public char GetCharAtIndex(int index)
